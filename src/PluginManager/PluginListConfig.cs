@@ -44,6 +44,7 @@ namespace NGPluginManager
             file.Create().Close();
             XmlDocument configXML = new XmlDocument();            
             XmlElement root = configXML.CreateElement("plugin-list");
+            root.IsEmpty = false;
             configXML.AppendChild(root);            
             configXML.Save(pluginlistconfigxml);
         }

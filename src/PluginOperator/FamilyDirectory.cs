@@ -122,16 +122,6 @@ namespace NGPluginManager
                  plugin.Metadata.Name.ToUpper() + PluginManagerResource.Hyphen +
                  plugin.Metadata.ReleaseType.Substring(0, 1).ToUpper();
 
-            if (plugin.Metadata.ReleaseType.Equals(PluginManagerResource.STANDARD))
-            {
-                plgDirName += PluginManagerResource.COMMONMODLESS;
-            }
-            else
-            {
-                //only first model in the list is used for connectivity rightnow.
-                plgDirName += (string)plugin.Metadata.Models[0];
-            }
-
             foreach (ModelReleaseTypeDirectory modelReleaseTypeDir in directoryList)
             {
                 if (modelReleaseTypeDir.Name.Equals(plgDirName))

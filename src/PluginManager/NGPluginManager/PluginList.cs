@@ -457,7 +457,6 @@ namespace NGPluginManager
             Boolean componentEltRead;
             XmlReader ModelSubTreeReader;
             XmlReader ComboFirmwareSubTreeReader;
-            String name;
             String strValue;
             Double doubleValue;
 

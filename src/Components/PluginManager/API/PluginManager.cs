@@ -711,6 +711,7 @@ namespace NGPluginManager
                 this.pluginList.PluginRoot.Delete(plugin);
                 this.pluginList.PluginRoot.Search();
                 this.pluginList.PluginRoot.CreateConfigXMLFile(this.PluginListConfigXML);
+                Validater.AddSelfHash(this.PluginListConfigXML);
 
                 return true;
             }

@@ -23,7 +23,7 @@ namespace NGPluginManager
         {
             try
             {
-                using (Package zip = Package.Open(sourcePackagePath, FileMode.Open))
+                using (Package zip = Package.Open(sourcePackagePath, FileMode.Open, FileAccess.Read))
                 {                    
                     PackagePartCollection packageParts = zip.GetParts();
                     PackagePart metadataPart = zip.GetPart(new Uri(PluginManagerResource.metadataxmlFromPlugin, UriKind.Relative));
