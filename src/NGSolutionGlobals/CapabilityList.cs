@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Xml;
 
@@ -28,7 +29,7 @@ namespace NGSolutionGlobals
 
             foreach (XmlNode node in document.SelectNodes("child::scanner-def/child::capabilities/child::*"))
             {
-                if (System.Array.IndexOf(Known, node.Name) >= 0)
+                if (Array.IndexOf(Known, node.Name) >= 0)
                 {
                     capabilities.Add(node.Name);
                 }
