@@ -7,12 +7,12 @@ namespace NGPluginManager
 {
     class PluginListConfig
     {
-        private static string pluginListConfigXML;
+        private string pluginListConfigXML;
 
         public string PluginListConfigXML
         {
-            get { return PluginListConfig.pluginListConfigXML; }
-            set { PluginListConfig.pluginListConfigXML = value; }
+            get { return this.pluginListConfigXML; }
+            set { this.pluginListConfigXML = value; }
         }
 
         private bool isValid;
@@ -26,7 +26,7 @@ namespace NGPluginManager
 
         internal PluginListConfig(string pluginlistconfigxml)
         {            
-            PluginListConfig.pluginListConfigXML = pluginlistconfigxml;
+            this.pluginListConfigXML = pluginlistconfigxml;
             this.configXML = new XmlDocument();
             this.configXML.XmlResolver = null;
             FileInfo fileinfo = new FileInfo(this.PluginListConfigXML);

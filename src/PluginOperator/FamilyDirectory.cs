@@ -73,6 +73,7 @@ namespace NGPluginManager
             catch
             {
                 this.isValid = false;
+                throw;
             }
         }
 
@@ -124,7 +125,7 @@ namespace NGPluginManager
 
             foreach (ModelReleaseTypeDirectory modelReleaseTypeDir in directoryList)
             {
-                if (modelReleaseTypeDir.Name.Equals(plgDirName))
+                if (modelReleaseTypeDir.Name.ToUpper() == plgDirName.ToUpper())
                 {
                     if (modelReleaseTypeDir.Delete(plugin))
                     {

@@ -79,6 +79,7 @@ namespace NGPluginManager
             catch
             {
                 this.isValid = false;
+                throw;
             }
         }
 

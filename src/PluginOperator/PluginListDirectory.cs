@@ -56,7 +56,7 @@ namespace NGPluginManager
         {
             if (this.directoryType == PluginDirectoryType.Plugin)
             {
-                DirectoryInfo dirInfo = Directory.CreateDirectory(metadata.Build);
+                DirectoryInfo dirInfo = new DirectoryInfo(Path.Combine(this.dirInfo.Parent.FullName, metadata.Build));
                 Directory.Move(pluginTempDir, dirInfo.FullName);
                 return true;
             }

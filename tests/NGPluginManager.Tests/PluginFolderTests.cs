@@ -1,6 +1,8 @@
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Xml;
 using NGSolutionGlobals;
 using Xunit;
 
@@ -33,6 +35,20 @@ namespace NGPluginManager.Tests
                 Directory.GetFiles(folder).Select(Path.GetFileName).OrderBy(file => file, System.StringComparer.Ordinal));
             Assert.Contains(Plugins.Manager.GetLocalPluginListByModel("MODEL-IMPORTED"), plugin => plugin.Name == "IMPORTED");
             Assert.True(Plugins.Manager.ValidatePluginList());
+
+            // METADATA.XML with no whitespace between its elements, and a part in a subfolder
+            Plugins.Import(Plugins.Package("COMPACT", models: new[] { "MODEL-COMPACT", "MODEL-COMPACT-2" }, change: folder =>
+            {
+                XmlDocument metadata = new XmlDocument();
+                metadata.Load(Path.Combine(folder, "METADATA.XML"));
+                File.WriteAllText(Path.Combine(folder, "METADATA.XML"), metadata.OuterXml);
+                Directory.CreateDirectory(Path.Combine(folder, "EXTRA"));
+                File.WriteAllText(Path.Combine(folder, "EXTRA", "README.TXT"), "extra");
+            }));
+            ScannerPlugInVersion compact = Assert.Single(Assert.Single(Plugins.Manager.GetLocalPluginListByModel("MODEL-COMPACT-2")).PluginVersions);
+            Assert.Equal(new[] { "COMPACT", "FW-COMPACT", "1" }, new[] { compact.Name, compact.Firmware, compact.Revision });
+            Assert.Equal(new[] { "MODEL-COMPACT", "MODEL-COMPACT-2" }, compact.Models);
+            Assert.False(Directory.Exists(Path.Combine(Plugins.PluginFolder, "FAM", "FAM-COMPACT-S", "001", "EXTRA")));
         }
 
         [Theory]
@@ -188,6 +204,39 @@ namespace NGPluginManager.Tests
             Plugins.Manager.RefreshLocalPluginList();
             Assert.True(Plugins.Manager.ValidatePluginList());
             Assert.Empty(Plugins.Manager.GetLocalPluginListByModel("MODEL-TAMPERED"));
+
+            // a file that can't be deleted fails the refresh, and the plugins beside it stay
+            Plugins.Import(Plugins.Package("LOCKED", family: "LOCKFAM"));
+            string locked = Path.Combine(Plugins.PluginFolder, "LOCKFAM", "LOCKFAM-LOCKED-S", "LOCKED.TMP");
+            File.WriteAllText(locked, string.Empty);
+            ChangeAttribute("+i", locked);
+            try
+            {
+                Assert.ThrowsAny<System.Exception>(() => Plugins.Manager.RefreshLocalPluginList());
+                Assert.True(File.Exists(Path.Combine(Plugins.PluginFolder, "LOCKFAM", "LOCKFAM-LOCKED-S", "001", "METADATA.XML")));
+            }
+            finally
+            {
+                ChangeAttribute("-i", locked);
+            }
+
+            Plugins.Manager.RefreshLocalPluginList();
+            Assert.Single(Plugins.Manager.GetLocalPluginListByModel("MODEL-LOCKED"));
+            Assert.False(File.Exists(locked));
+        }
+
+        /// <summary>
+        /// Sets or clears a file attribute with chattr, as a locked file stands for an IO error.
+        /// </summary>
+        /// <param name="change">The attribute change, such as +i.</param>
+        /// <param name="path">The file.</param>
+        private static void ChangeAttribute(string change, string path)
+        {
+            using (Process chattr = Process.Start("chattr", new[] { change, path }))
+            {
+                chattr.WaitForExit();
+                Assert.Equal(0, chattr.ExitCode);
+            }
         }
     }
 }

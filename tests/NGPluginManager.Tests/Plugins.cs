@@ -180,10 +180,10 @@ namespace NGPluginManager.Tests
             string packagePath = Path.Combine(Root, "packages", name + "-" + build + ".zip");
             using (Package package = System.IO.Packaging.Package.Open(packagePath, FileMode.Create))
             {
-                foreach (string file in Directory.GetFiles(folder))
+                foreach (string file in Directory.GetFiles(folder, "*", SearchOption.AllDirectories))
                 {
                     PackagePart part = package.CreatePart(
-                        new Uri("/" + Path.GetFileName(file), UriKind.Relative), "application/octet-stream");
+                        new Uri("/" + Path.GetRelativePath(folder, file).Replace('\\', '/'), UriKind.Relative), "application/octet-stream");
                     using (Stream stream = part.GetStream())
                     {
                         byte[] bytes = File.ReadAllBytes(file);

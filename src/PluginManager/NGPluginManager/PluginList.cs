@@ -351,6 +351,8 @@ namespace NGPluginManager
             }
             catch (Exception exp)
             {
+                if (null != pluginXmlReader.XMLReader)
+                    pluginXmlReader.EndProcessingXMLFile();
                 throw new PluginManagerException(ExceptionType.LOCAL_PLUGIN_LIST_READ_ERROR, PluginManagerResource.LOCAL_PLUGIN_LIST_READ_ERROR, exp);
             }
         }
@@ -416,6 +418,8 @@ namespace NGPluginManager
             }
             catch (Exception exp)
             {
+                if (null != pluginXmlReader.XMLReader)
+                    pluginXmlReader.EndProcessingXMLFile();
                 throw new PluginManagerException(ExceptionType.LOCAL_PLUGIN_LIST_READ_ERROR, PluginManagerResource.LOCAL_PLUGIN_LIST_READ_ERROR, exp);
             }
         }

@@ -884,7 +884,7 @@ namespace NGPluginManager
                 filex.MoveTo(diPath.FullName + PluginManagerResource.ForwardSlash + filex.Name);
             }
 
-            orig.Delete();
+            orig.Delete(true);
 
             return diPath.FullName;
         }
@@ -1161,6 +1161,7 @@ namespace NGPluginManager
             }
             catch
             {
+                throw;
             }
         }
 
@@ -1335,7 +1336,7 @@ namespace NGPluginManager
             if (pluginrootinstance == null)
             {
                 pluginrootinstance = new PluginRootDirectory(pluginrootpath, plugintemp);
-                pluginrootinstance.Search();
+                pluginrootinstance.InitialisePluginList();
             }
 
             return pluginrootinstance;

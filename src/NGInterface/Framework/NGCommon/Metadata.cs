@@ -293,7 +293,7 @@ namespace NGPluginManager
                                     if ((subtree.NodeType == XmlNodeType.Element) && (PluginManagerResource.component == subtree.Name))
                                     {
                                         component = subtree.GetAttribute(PluginManagerResource.componentname);
-                                        version = subtree.ReadElementString();
+                                        version = subtree.ReadString();
                                         if (!firmwareComponents.ContainsKey(component))
                                         {
                                             firmwareComponents.Add(component, version);
@@ -303,55 +303,55 @@ namespace NGPluginManager
                             }
 
                             else if (PluginManagerResource.rsm_version == reader.XMLReader.Name)
-                                this.rsmVersion = reader.XMLReader.ReadElementString();
+                                this.rsmVersion = reader.XMLReader.ReadString();
 
                             else if (PluginManagerResource.family == reader.XMLReader.Name)
                             {
-                                this.family = reader.XMLReader.ReadElementString();
+                                this.family = reader.XMLReader.ReadString();
                             }
                             else if (PluginManagerResource.name == reader.XMLReader.Name)
                             {
-                                this.name = reader.XMLReader.ReadElementString();
+                                this.name = reader.XMLReader.ReadString();
                             }
                             else if (PluginManagerResource.description == reader.XMLReader.Name)
                             {
-                                this.description = reader.XMLReader.ReadElementString();
+                                this.description = reader.XMLReader.ReadString();
                             }
                             else if (PluginManagerResource.firmware == reader.XMLReader.Name)
                             {
-                                this.firmware = reader.XMLReader.ReadElementString();
+                                this.firmware = reader.XMLReader.ReadString();
                             }
                             else if (PluginManagerResource.firmwareversion == reader.XMLReader.Name)
                             {
-                                this.firmwareversion = reader.XMLReader.ReadElementString();
+                                this.firmwareversion = reader.XMLReader.ReadString();
                             }
                             else if (PluginManagerResource.revision == reader.XMLReader.Name)
                             {
-                                this.revision = reader.XMLReader.ReadElementString();
+                                this.revision = reader.XMLReader.ReadString();
                             }
                             else if (PluginManagerResource.build == reader.XMLReader.Name)
                             {
-                                this.build = reader.XMLReader.ReadElementString();
+                                this.build = reader.XMLReader.ReadString();
                             }
                             else if (PluginManagerResource.releasetype == reader.XMLReader.Name)
                             {
-                                this.releaseType = reader.XMLReader.ReadElementString();
+                                this.releaseType = reader.XMLReader.ReadString();
                             }
                             else if (PluginManagerResource.releasedate == reader.XMLReader.Name)
                             {
-                                this.releaseDate = reader.XMLReader.ReadElementString();
+                                this.releaseDate = reader.XMLReader.ReadString();
                             }
                             else if (PluginManagerResource.pluginschemaversion == reader.XMLReader.Name)
                             {
-                                this.pluginschemaversion = reader.XMLReader.ReadElementString();
+                                this.pluginschemaversion = reader.XMLReader.ReadString();
                             }
                             else if (PluginManagerResource.firmwarenamingstyle == reader.XMLReader.Name)
                             {
-                                this.firmwarenamingstyle = reader.XMLReader.ReadElementString();
+                                this.firmwarenamingstyle = reader.XMLReader.ReadString();
                             }
                             else if (PluginManagerResource.firmwarenamingstyleversion == reader.XMLReader.Name)
                             {
-                                this.firmwareNameStyleVersion = reader.XMLReader.ReadElementString();
+                                this.firmwareNameStyleVersion = reader.XMLReader.ReadString();
                             }
                             else if (PluginManagerResource.models == reader.XMLReader.Name)
                             {
@@ -361,7 +361,7 @@ namespace NGPluginManager
                                 {
                                     if ((subtree.NodeType == XmlNodeType.Element) && (PluginManagerResource.model == subtree.Name))
                                     {
-                                        string model = subtree.ReadElementString();
+                                        string model = subtree.ReadString();
                                         this.models.Add(model);
                                     }
 
@@ -376,23 +376,23 @@ namespace NGPluginManager
                                     if ((subtree.NodeType == XmlNodeType.Element) && (PluginManagerResource.files_firmware == subtree.Name))
                                     {
                                         this.firmwareFileHash = subtree.GetAttribute(PluginManagerResource.hash);
-                                        this.firmwareFileName = subtree.ReadElementString();
+                                        this.firmwareFileName = subtree.ReadString();
                                         this.isFirmwareFile = true;
                                     }
                                     else if ((subtree.NodeType == XmlNodeType.Element) && (PluginManagerResource.files_picture == subtree.Name))
                                     {
                                         this.pictureFileHash = subtree.GetAttribute(PluginManagerResource.hash);
-                                        this.pictureFileName = subtree.ReadElementString();
+                                        this.pictureFileName = subtree.ReadString();
                                         this.isPictureFile = true;
                                     }
                                     else if ((subtree.NodeType == XmlNodeType.Element) && (PluginManagerResource.files_release_note == subtree.Name))
                                     {
-                                        this.releaseNotesFileName = subtree.ReadElementString();
+                                        this.releaseNotesFileName = subtree.ReadString();
                                         this.isReleaseNotesFile = true;
                                     }
                                     else if ((subtree.NodeType == XmlNodeType.Element) && (PluginManagerResource.files_scanner_def == subtree.Name))
                                     {
-                                        this.scannerDefFileName = subtree.ReadElementString();
+                                        this.scannerDefFileName = subtree.ReadString();
                                         this.isScannerDefFile = true;
                                     }
                                 }

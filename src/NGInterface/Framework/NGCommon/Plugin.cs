@@ -298,35 +298,35 @@ namespace NGPluginManager
                     return true;
                 }
             } 
-            else if (this.isImageFile)
+            if (this.isImageFile)
             {
                 if (fileInfo.Name.ToUpper() == this.ImageFile.PluginFileInfo.Name.ToUpper())
                 {
                     return true;
                 }
             } 
-            else if (this.isMetadataFile)
+            if (this.isMetadataFile)
             {
                 if (fileInfo.Name.ToUpper() == this.MetadataFile.PluginFileInfo.Name.ToUpper())
                 {
                     return true;
                 }
             } 
-            else if (this.isReleaseNotesFile)
+            if (this.isReleaseNotesFile)
             {
                 if (fileInfo.Name.ToUpper() == this.ReleaseNotesFile.PluginFileInfo.Name.ToUpper())
                 {
                     return true;
                 }
             } 
-            else if (this.isScannerDefFile)
+            if (this.isScannerDefFile)
             {
                 if (fileInfo.Name.ToUpper() == this.ScannerDefFile.PluginFileInfo.Name.ToUpper())
                 {
                     return true;
                 }
             }
-            else if (this.isScannerPlgFile)
+            if (this.isScannerPlgFile)
             {
                 if (fileInfo.Name.ToUpper() == this.ScannerPlgFile.PluginFileInfo.Name.ToUpper())
                 {

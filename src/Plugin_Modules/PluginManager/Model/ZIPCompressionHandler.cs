@@ -40,6 +40,7 @@ namespace NGPluginManager
                     {
                         packagefileName = destinationPackagePath + part.Uri.OriginalString;
                         packagefileName = packagefileName.Replace(PluginManagerResource.BackSlash ,PluginManagerResource.ForwardSlash);
+                        Directory.CreateDirectory(Path.GetDirectoryName(Uri.UnescapeDataString(packagefileName)));
                         using (FileStream targetStream = new FileStream(Uri.UnescapeDataString(packagefileName), FileMode.Create, FileAccess.ReadWrite))
                         {
                             CopyStream(part.GetStream(), targetStream);
@@ -65,10 +66,10 @@ namespace NGPluginManager
             try
             {
                 Stream filePackage;
-                StreamReader rd = new StreamReader(sourcePath);
-                FileStream resultFile = File.Create(destinationPath);
+                using StreamReader rd = new StreamReader(sourcePath);
+                using FileStream resultFile = File.Create(destinationPath);
                 filePackage = rd.BaseStream;
-                GZipStream zipFile = new GZipStream(filePackage, CompressionMode.Decompress);
+                using GZipStream zipFile = new GZipStream(filePackage, CompressionMode.Decompress);
 
                 byte b;
                 int count = 0;

@@ -335,8 +335,8 @@ namespace NGPluginManager
                    {
                        try
                        {
-                           parameter.RegExValidatorString = element.SelectSingleNode("child::options/child::validation/attribute::value").InnerText;
-                           parameter.InlineInfo = element.SelectSingleNode("child::options/child::info/attribute::value").InnerText;
+                           parameter.RegExValidatorString = element.SelectSingleNode("child::options/child::validation/attribute::value")?.InnerText;
+                           parameter.InlineInfo = element.SelectSingleNode("child::options/child::info/attribute::value")?.InnerText;
 
                            if ((parameter.UIType != "TEXT") && (parameter.UIType != "DEFAULT"))
                            {
@@ -479,7 +479,7 @@ namespace NGPluginManager
                 if (reader.NodeType == XmlNodeType.Element && !reader.IsEmptyElement)
                 {
                     string nodename = reader.Name.ToLower();
-                    string nodevalue = reader.ReadElementString();
+                    string nodevalue = nodename == models || nodename == "plugin" ? string.Empty : reader.ReadString();
 
                     switch (nodename)
                     {
@@ -546,7 +546,7 @@ namespace NGPluginManager
                                 readtrue = modelsreader.Read();
                                 if (modelsreader.NodeType == XmlNodeType.Element && "model" == modelsreader.Name)
                                 {
-                                    pluginversion.Models.Add(modelsreader.ReadElementString());
+                                    pluginversion.Models.Add(modelsreader.ReadString());
                                 }
                             } while (readtrue);
                             break;
