@@ -182,8 +182,7 @@ namespace NGPluginManager
         {
             foreach (Plugin p in directoryList)
             {
-                Plugin plugin = (Plugin)p;
-                configxml.Insert(plugin);
+                configxml.Insert(p);
             }
         }
     }

@@ -108,9 +108,7 @@ namespace NGPluginManager
 
             string hash = HashComputer.GetHash(fileInBytes);
 
-            bool validHash = (hash.Equals(HashFromMetadata)) ? true : false;
-
-            isValid = validHash;
+            isValid = hash.Equals(HashFromMetadata);
             type = PluginFileTypeEnum.Firmware;
             pluginFileInfo = fileinfo;
         }
@@ -129,9 +127,7 @@ namespace NGPluginManager
 
             string hash = HashComputer.GetHash(fileInBytes);
 
-            bool validHash = (hash.Equals(HashFromMetadata)) ? true : false;
-
-            isValid = validHash;
+            isValid = hash.Equals(HashFromMetadata);
             type = PluginFileTypeEnum.ScannerImage;
             pluginFileInfo = fileinfo;
         }

@@ -79,9 +79,7 @@ namespace NGPluginManager
         {
             try
             {
-                XmlDocument doc = new XmlDocument();
-                XElement xd = null;
-                xd = XElement.Load(xmlpath);
+                XElement xd = XElement.Load(xmlpath);
                 List<XElement> pluginList = null;
 
 
@@ -91,7 +89,7 @@ namespace NGPluginManager
                                                      cf.Elements(PluginManagerResource.CONFIGXML_COMPONENT).Where(component => component.Value.ToString().StartsWith(firmware, StringComparison.InvariantCultureIgnoreCase)).Any() // check at <component>AV200-8.34</component>
                                                      || cf.Attribute(PluginManagerResource.CONFIGXML_NAME).Value.ToString().StartsWith(firmware, StringComparison.InvariantCultureIgnoreCase)).Any() // check at <combined-firmware name = "AV200-8.34"></combined-firmware>
                                      || plugin.Element(PluginManagerResource.CONFIGXML_FIRMWARE).Value.ToString().StartsWith(firmware, StringComparison.InvariantCultureIgnoreCase)   // check at <firmware>SI6-ESP-8.34</firmware>
-                           ).ToList().ToList(); //for the regular plugin files
+                           ).ToList(); //for the regular plugin files
 
 
                 if (null == pluginList)
@@ -114,8 +112,8 @@ namespace NGPluginManager
 
                     if (isPluginInList == false)
                     {
-                        ScannerPlugIn lScannerPlugIn = new ScannerPlugIn((String)xe.Element(PluginManagerResource.CONFIGXML_FAMILY).Value,
-                                                                   (String)xe.Attribute(PluginManagerResource.CONFIGXML_NAME).Value);
+                        ScannerPlugIn lScannerPlugIn = new ScannerPlugIn(xe.Element(PluginManagerResource.CONFIGXML_FAMILY).Value,
+                                                                   xe.Attribute(PluginManagerResource.CONFIGXML_NAME).Value);
                         lScannerPlugIn.AddPluginVersion(scannerPlugInVersion);
                         lScannerPluginIn.Add(lScannerPlugIn);
                     }
@@ -132,9 +130,7 @@ namespace NGPluginManager
         //function works to load different xml file in local system
         internal List<ScannerPlugIn> GetLocalPluginListByModel(string xmlpath,string model)
         {
-            XmlDocument doc = new XmlDocument();
-            XElement xd = null;
-            xd = XElement.Load(@xmlpath);
+            XElement xd = XElement.Load(xmlpath);
 
             List<ScannerPlugIn> lspilist = new List<ScannerPlugIn>();
             SortedDictionary<string, ScannerPlugIn> sortedlspilist = new SortedDictionary<string, ScannerPlugIn>();
@@ -162,7 +158,7 @@ namespace NGPluginManager
                     List<XElement> lpluginList = lsPlugIn.ToList();
                     if (0 < lpluginList.Count)
                     {
-                        ScannerPlugIn lScannerPlugIn = new ScannerPlugIn((String)xe.Element(PluginManagerResource.CONFIGXML_FAMILY).Value, (String)xe.Attribute(PluginManagerResource.CONFIGXML_NAME).Value);
+                        ScannerPlugIn lScannerPlugIn = new ScannerPlugIn(xe.Element(PluginManagerResource.CONFIGXML_FAMILY).Value, xe.Attribute(PluginManagerResource.CONFIGXML_NAME).Value);
 
                         foreach (XElement pluginXelement in lpluginList)
                         {
@@ -189,9 +185,7 @@ namespace NGPluginManager
         //function works to load different xml file in local system
         internal List<ScannerPlugIn> GetLocalPluginListByModels(string xmlpath, string model1,string model2)
         {
-            XmlDocument doc = new XmlDocument();
-            XElement xd = null;
-            xd = XElement.Load(@xmlpath);
+            XElement xd = XElement.Load(xmlpath);
 
 
             List<ScannerPlugIn> lspilist = new List<ScannerPlugIn>();
@@ -225,7 +219,7 @@ namespace NGPluginManager
 
                     if (0 < lpluginList.Count)
                     {
-                        ScannerPlugIn lScannerPlugIn = new ScannerPlugIn((String)xe.Element(PluginManagerResource.CONFIGXML_FAMILY).Value, (String)xe.Attribute(PluginManagerResource.CONFIGXML_NAME).Value);
+                        ScannerPlugIn lScannerPlugIn = new ScannerPlugIn(xe.Element(PluginManagerResource.CONFIGXML_FAMILY).Value, xe.Attribute(PluginManagerResource.CONFIGXML_NAME).Value);
 
                         foreach (XElement pluginXelement in lpluginList)
                         {
@@ -249,14 +243,12 @@ namespace NGPluginManager
         //function works to load different xml file in local system
         internal List<ScannerPlugIn> GetLocalPluginListByModelFirmware(string xmlpath, string model, string firmware)
         {
-            XElement xd = null;
-            xd = XElement.Load(@xmlpath);
+            XElement xd = XElement.Load(xmlpath);
             List<XElement> pluginList = null;
 
             List<ScannerPlugIn> lspilist = new List<ScannerPlugIn>();
 
-            List<XElement> modelList = new List<XElement>();
-            IEnumerable<XElement> pluginsByModel = xd.Descendants(PluginManagerResource.CONFIGXML_PLUGIN).Where(c => c.Element(PluginManagerResource.CONFIGXML_MODELS).Elements(PluginManagerResource.CONFIGXML_MODEL).Any(d => d.Value.Equals(model))).ToList();
+            IEnumerable<XElement> pluginsByModel = xd.Descendants(PluginManagerResource.CONFIGXML_PLUGIN).Where(c => c.Element(PluginManagerResource.CONFIGXML_MODELS).Elements(PluginManagerResource.CONFIGXML_MODEL).Any(d => d.Value.Equals(model)));
             pluginList = pluginsByModel.ToList();
             foreach (XElement lPlugin in pluginList)
             {
@@ -291,7 +283,7 @@ namespace NGPluginManager
 
                     if (0 < lpluginList.Count)
                     {
-                        ScannerPlugIn lScannerPlugIn = new ScannerPlugIn((String)lPlugin.Element(PluginManagerResource.CONFIGXML_FAMILY).Value, (String)lPlugin.Attribute(PluginManagerResource.CONFIGXML_NAME).Value);
+                        ScannerPlugIn lScannerPlugIn = new ScannerPlugIn(lPlugin.Element(PluginManagerResource.CONFIGXML_FAMILY).Value, lPlugin.Attribute(PluginManagerResource.CONFIGXML_NAME).Value);
                         foreach (XElement xe in lpluginList)
                         {
                             XmlReader xmlreader = xe.CreateReader();
@@ -320,7 +312,6 @@ namespace NGPluginManager
                 Boolean read = false;
                 do
                 {
-                    String nodeValue = string.Empty;
                     read = pluginXmlReader.XMLReader.Read();
                     if ((pluginXmlReader.XMLReader.NodeType == XmlNodeType.Element) && (PluginManagerResource.CONFIGXML_PLUGIN == pluginXmlReader.XMLReader.Name))
                     {
@@ -376,7 +367,6 @@ namespace NGPluginManager
                 IsModelexist = false;
                 do
                 {
-                    String nodeValue = string.Empty;
                     read = pluginXmlReader.XMLReader.Read();
                     if ((pluginXmlReader.XMLReader.NodeType == XmlNodeType.Element) && (PluginManagerResource.CONFIGXML_PLUGIN == pluginXmlReader.XMLReader.Name))
                     {
@@ -449,11 +439,10 @@ namespace NGPluginManager
         /// <summary>
         /// Reads Plugin Schema Version
         /// </summary>
-        /// <param name="xmlreader"></param>
+        /// <param name="reader"></param>
         /// <returns></returns>
-        ScannerPlugInVersion ReadPluginVersion(XmlReader xmlreader)
+        ScannerPlugInVersion ReadPluginVersion(XmlReader reader)
         {
-            XmlReader reader = xmlreader;
             ScannerPlugInVersion scannerPlugInVersion = new ScannerPlugInVersion();
             scannerPlugInVersion.FilePaths = new Dictionary<GlobalEnumerations.ScannerPluginFileTypes, string>();
             Boolean pluginVersionEltKeyRead = false;

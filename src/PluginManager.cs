@@ -804,10 +804,6 @@ namespace NGPluginManager
 
             this.pluginList = PluginList.GetPlugInList(this.PluginListFolder, this.PluginDownloadTempFolder);
 
-            #pragma warning disable 168
-            FileInfo filext = new FileInfo(this.pluginListConfigXML);
-            #pragma warning restore 168
-
             try
             {
                 this.RefreshLocalPluginList();
@@ -978,9 +974,7 @@ namespace NGPluginManager
         public List<ParameterItem> ReadParameters(XmlNodeList groupList)
         {
             PluginResolver scanner = new PluginResolver();
-            List<ParameterItem> parameters = scanner.ReadParameters(groupList);
-
-            return parameters;
+            return scanner.ReadParameters(groupList);
         }
 
         #endregion

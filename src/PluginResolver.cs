@@ -162,9 +162,8 @@ namespace NGPluginManager
                 scanner.State = GlobalEnumerations.ScannerObjectStates.Initialized;
                 return scanner;
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                string message = ex.Message;
                 scanner.State = GlobalEnumerations.ScannerObjectStates.Unsupported;
                 return scanner;
             }
@@ -200,8 +199,7 @@ namespace NGPluginManager
         }
         public List<ParameterItem> ReadParameters(XmlNodeList groupList)
         {
-            List<ParameterItem> outerobject = CreateObjectTree(groupList, "root", "root", "root");
-            return outerobject;
+            return CreateObjectTree(groupList, "root", "root", "root");
         }
         /// <summary>
         /// Fill the capabilities list in the received ScannerPluginVersion object.
@@ -349,9 +347,9 @@ namespace NGPluginManager
                    }
                    else if (parameter.DataType == "RANGE")
                    {
-                       parameter.SpinnerMax = Int32.TryParse(element.SelectSingleNode("child::options/child::max/attribute::value").InnerText, out titletextid) ? titletextid : 0; ;
-                       parameter.SpinnerMin = Int32.TryParse(element.SelectSingleNode("child::options/child::min/attribute::value").InnerText, out titletextid) ? titletextid : 0; ;
-                       parameter.SpinnerStep = Int32.TryParse(element.SelectSingleNode("child::options/child::stepper/attribute::value").InnerText, out titletextid) ? titletextid : 0; ;
+                       parameter.SpinnerMax = Int32.TryParse(element.SelectSingleNode("child::options/child::max/attribute::value").InnerText, out titletextid) ? titletextid : 0;
+                       parameter.SpinnerMin = Int32.TryParse(element.SelectSingleNode("child::options/child::min/attribute::value").InnerText, out titletextid) ? titletextid : 0;
+                       parameter.SpinnerStep = Int32.TryParse(element.SelectSingleNode("child::options/child::stepper/attribute::value").InnerText, out titletextid) ? titletextid : 0;
                        parameter.InlineInfo = element.SelectSingleNode("child::options/child::measurement/attribute::value").InnerText;
                        if (parameter.UIType != "RANGE")
                        {
@@ -379,7 +377,6 @@ namespace NGPluginManager
                            // add nested group -
                            if (node2.SelectSingleNode("child::group") != null)
                            {
-                               ParameterGroup innergroup = new ParameterGroup();
                                option.DependentGroup 
                                    = (ParameterGroup)(CreateObjectTree(node2.SelectNodes("child::group/self::*[self::group or self::parameter]"), category, title, absolutePath + "\\\\" + parameter.Title)[0]).Item;
                            }
@@ -430,7 +427,6 @@ namespace NGPluginManager
 
         internal ScannerPlugInVersion GetScannerPluginVersion(string xmlpath, string model, string firmware)
         {
-            XmlDocument xmldoc = new XmlDocument();
             XElement xelem = XElement.Load(xmlpath);
 
             IEnumerable<XElement> query
@@ -449,7 +445,6 @@ namespace NGPluginManager
 
         internal ScannerPlugInVersion GetScannerPluginVersion(string xmlpath, string model)
         {
-            XmlDocument xmldoc = new XmlDocument();
             XElement xelem = XElement.Load(xmlpath);
 
             IEnumerable<XElement> query
@@ -465,9 +460,8 @@ namespace NGPluginManager
             return pluginversion;
         }
 
-        private ScannerPlugInVersion ReadPluginVersion(XmlReader xmlreader)
+        private ScannerPlugInVersion ReadPluginVersion(XmlReader reader)
         {
-            XmlReader reader = xmlreader;
             ScannerPlugInVersion pluginversion = new ScannerPlugInVersion();
             Dictionary<GlobalEnumerations.ScannerPluginFileTypes, string> FileDictionary = new Dictionary<GlobalEnumerations.ScannerPluginFileTypes, string>();
             pluginversion.FilePaths = FileDictionary;

@@ -98,9 +98,8 @@ namespace NGPluginManager
             }
             catch (Exception e)
             {
-                PluginManagerException pmx = new PluginManagerException(ExceptionType.CANT_UNCOMPRESS,
+                throw new PluginManagerException(ExceptionType.CANT_UNCOMPRESS,
                     PluginManagerResource.CANT_UNCOMPRESS, e);
-                throw pmx;
             }
         }
 
