@@ -33,7 +33,7 @@ namespace NGPluginManager
             StringBuilder sb = new StringBuilder();
             for (int i = 0; i < hash.Length; i++)
             {
-                sb.Append(hash[i].ToString("x2"));
+                sb.Append(hash[i].ToString(PluginManagerResource.HashComputer1));
             }
 
             return sb.ToString();

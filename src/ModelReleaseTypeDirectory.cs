@@ -115,7 +115,7 @@ namespace NGPluginManager
                 }
                 else
                 {
-                    throw new PluginManagerException(ExceptionType.PLUGIN_ALREADY_EXISTS, plugininDirectory.ScannerPlgFile.PluginFileInfo.Name.ToUpper().Replace(".SCNPLG", ""));
+                    throw new PluginManagerException(ExceptionType.PLUGIN_ALREADY_EXISTS, plugininDirectory.ScannerPlgFile.PluginFileInfo.Name.ToUpper().Replace(PluginManagerResource.SCNPLG, string.Empty));
                 }
             }
 

@@ -613,7 +613,7 @@ namespace NGPluginManager
                                 if ((ComboFirmwareSubTreeReader.NodeType == XmlNodeType.Element) && (component == ComboFirmwareSubTreeReader.Name))
                                 {
 
-                                    var keyName = ComboFirmwareSubTreeReader.GetAttribute("name");
+                                    var keyName = ComboFirmwareSubTreeReader.GetAttribute(componentname);
                                     componentEltRead = ComboFirmwareSubTreeReader.Read();
                                     strValue = ComboFirmwareSubTreeReader.Value;
                                     scannerPlugInVersion.FirmwareComponents.Add(keyName, strValue);

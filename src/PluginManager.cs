@@ -859,7 +859,7 @@ namespace NGPluginManager
             Metadata metadata = new Metadata(
                 pluginunzipdir + PluginManagerResource.ForwardSlash + PluginManagerResource.metadataxml);
 
-            string revisionFolder = metadata.Revision.PadLeft(3, '0');
+            string revisionFolder = metadata.Revision.PadLeft(PluginManager.NO_PADDING_CHARS, PluginManager.ZeroPadding);
 
             if (!PluginManager.IsSingleFolderName(revisionFolder))
             {
