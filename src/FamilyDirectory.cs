@@ -95,14 +95,14 @@ namespace NGPluginManager
             //create new plg dir...
             DirectoryInfo modelReleaseTypeDirInfo = new DirectoryInfo(this.DirInfo.FullName + PluginManagerResource.ForwardSlash + plgDirName);
 
-            ModelReleaseTypeDirectory modelReleaseTypeDir2 = new ModelReleaseTypeDirectory(this, modelReleaseTypeDirInfo.FullName);
+            ModelReleaseTypeDirectory newModelReleaseTypeDir = new ModelReleaseTypeDirectory(this, modelReleaseTypeDirInfo.FullName);
 
-            if (modelReleaseTypeDir2 != null)
+            if (newModelReleaseTypeDir != null)
             {
-                Plugin plg = modelReleaseTypeDir2.Insert(plugin);
+                Plugin plg = newModelReleaseTypeDir.Insert(plugin);
 
                 //if valid assign to child list.
-                this.directoryList.Add(modelReleaseTypeDir2);
+                this.directoryList.Add(newModelReleaseTypeDir);
 
                 return plg;
             }

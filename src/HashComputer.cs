@@ -19,7 +19,7 @@ namespace NGPluginManager
             StringBuilder sb = new StringBuilder();
             for (int i = 0; i < hash.Length; i++)
             {
-                sb.Append(hash[i].ToString(PluginManagerResource.HashComputer1));
+                sb.Append(hash[i].ToString(PluginManagerResource.HashByteFormat));
             }
 
             return sb.ToString();
@@ -33,7 +33,7 @@ namespace NGPluginManager
             StringBuilder sb = new StringBuilder();
             for (int i = 0; i < hash.Length; i++)
             {
-                sb.Append(hash[i].ToString(PluginManagerResource.HashComputer1));
+                sb.Append(hash[i].ToString(PluginManagerResource.HashByteFormat));
             }
 
             return sb.ToString();

@@ -28,7 +28,7 @@ namespace NGPluginManager
         const string scannerimage = "scannerimage";
         const string firmwarefile = "firmwarefile";
         const string releasenotes = "releasenotes";
-        const string models = "model";
+        const string model = "model";
         const string rsmversion = "rsm-version";
         const string releasetype = "release-type";
         const string combinedfirmware = "combined-firmware";
@@ -587,7 +587,7 @@ namespace NGPluginManager
                                     break;
                             }
                             break;
-                        case models:
+                        case model:
                             ModelSubTreeReader = reader.ReadSubtree();
                             do
                             {

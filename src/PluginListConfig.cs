@@ -136,26 +136,26 @@ namespace NGPluginManager
             
             XmlDocument newPluginConfigXml = (XmlDocument)this.configXML.Clone();
 
-            XmlAttribute attribute2 = newPluginConfigXml.CreateAttribute("name");
-            attribute2.Value = plugin.Metadata.Family;
+            XmlAttribute familyNameAttribute = newPluginConfigXml.CreateAttribute("name");
+            familyNameAttribute.Value = plugin.Metadata.Family;
 
             XmlElement familyName = newPluginConfigXml.CreateElement("family");
-            familyName.Attributes.Append(attribute2);
+            familyName.Attributes.Append(familyNameAttribute);
 
             newPluginConfigXml.DocumentElement.AppendChild(familyName);
 
             XmlAttribute attribute;
-            XmlElement metadata = newPluginConfigXml.CreateElement("plugin");
+            XmlElement pluginElement = newPluginConfigXml.CreateElement("plugin");
             attribute = newPluginConfigXml.CreateAttribute("name");
             attribute.Value = plugin.Metadata.Name;
-            metadata.Attributes.Append(attribute);
+            pluginElement.Attributes.Append(attribute);
             attribute = newPluginConfigXml.CreateAttribute("build");
             attribute.Value = plugin.Metadata.Build;
-            metadata.Attributes.Append(attribute);
+            pluginElement.Attributes.Append(attribute);
             attribute = newPluginConfigXml.CreateAttribute("revision");
             attribute.Value = plugin.Metadata.Revision;
-            metadata.Attributes.Append(attribute);
-            newPluginConfigXml.DocumentElement.LastChild.AppendChild(metadata);            
+            pluginElement.Attributes.Append(attribute);
+            newPluginConfigXml.DocumentElement.LastChild.AppendChild(pluginElement);            
             
 
             XmlElement build = newPluginConfigXml.CreateElement("build");

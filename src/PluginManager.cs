@@ -323,9 +323,9 @@ namespace NGPluginManager
         {
             try
             {
-                PluginResolver scanner = new PluginResolver();
+                PluginResolver resolver = new PluginResolver();
 
-                return scanner.ReadPlugin(pluginversion);
+                return resolver.ReadPlugin(pluginversion);
             }
             catch (Exception e)
             {
@@ -344,9 +344,9 @@ namespace NGPluginManager
         {
             try
             {
-                PluginResolver scanner = new PluginResolver();
+                PluginResolver resolver = new PluginResolver();
 
-                scanner.FillCapabilities(pluginversion);
+                resolver.FillCapabilities(pluginversion);
             }
             catch (Exception e)
             {
@@ -490,7 +490,7 @@ namespace NGPluginManager
                 FileInfo fileInfo = new FileInfo(fileCheck);
                 DirectoryInfo di = new DirectoryInfo(tempLocation);
 
-                DirectoryInfo di1 = new DirectoryInfo(pluginFolder);
+                DirectoryInfo pluginFolderInfo = new DirectoryInfo(pluginFolder);
 
                 if (fileInfo.Exists)
                 {
@@ -503,9 +503,9 @@ namespace NGPluginManager
                     di.Delete(true);
                 }
 
-                if (di1.Exists)
+                if (pluginFolderInfo.Exists)
                 {
-                    di1.Delete(true);
+                    pluginFolderInfo.Delete(true);
                 }
             }
         }
@@ -973,8 +973,8 @@ namespace NGPluginManager
         /// </returns>
         public List<ParameterItem> ReadParameters(XmlNodeList groupList)
         {
-            PluginResolver scanner = new PluginResolver();
-            return scanner.ReadParameters(groupList);
+            PluginResolver resolver = new PluginResolver();
+            return resolver.ReadParameters(groupList);
         }
 
         #endregion

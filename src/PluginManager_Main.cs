@@ -479,9 +479,9 @@ namespace NGPluginManager
             }
         }
         
-        internal static string HashComputer1 {
+        internal static string HashByteFormat {
             get {
-                return ResourceManager.GetString("HashComputer1", resourceCulture);
+                return ResourceManager.GetString("HashByteFormat", resourceCulture);
             }
         }
         

@@ -74,15 +74,15 @@ namespace NGPluginManager
                 CapabilityList caplist = new CapabilityList();
                 scanner.Capabilities = caplist.ReadScandef(scandef);
 
-                string build = string.Empty;
+                string metadataValue = string.Empty;
                 #region Read Metadata
                 scanner.Family = plugin.Metadata.Family;
 
-                build = plugin.Metadata.Build.Trim();
+                metadataValue = plugin.Metadata.Build.Trim();
 
-                if (string.Empty != build)
+                if (string.Empty != metadataValue)
                 {
-                    scanner.Plugin.Build = int.Parse(build);
+                    scanner.Plugin.Build = int.Parse(metadataValue);
                 }
                 scanner.Plugin.Description = plugin.Metadata.Description;
                 scanner.Plugin.Family = plugin.Metadata.Family;
@@ -104,17 +104,17 @@ namespace NGPluginManager
                     scanner.Plugin.ReleaseDate = tempDate;
                 }
 
-                build = plugin.Metadata.RsmVersion.Trim();
-                if (string.Empty != build)
+                metadataValue = plugin.Metadata.RsmVersion.Trim();
+                if (string.Empty != metadataValue)
                 {
-                    scanner.Plugin.RSMVersion = double.Parse(build, new System.Globalization.CultureInfo("en-US", false));
+                    scanner.Plugin.RSMVersion = double.Parse(metadataValue, new System.Globalization.CultureInfo("en-US", false));
                 }
 
-                build = plugin.Metadata.PluginSchemaVersion.Trim();
+                metadataValue = plugin.Metadata.PluginSchemaVersion.Trim();
 
-                if (string.Empty != build)
+                if (string.Empty != metadataValue)
                 {
-                    scanner.Plugin.SchemaVersion = double.Parse(build, new System.Globalization.CultureInfo("en-US", false));
+                    scanner.Plugin.SchemaVersion = double.Parse(metadataValue, new System.Globalization.CultureInfo("en-US", false));
                 }
 
                 string releasetype = plugin.Metadata.ReleaseType.ToUpper();
@@ -270,8 +270,8 @@ namespace NGPluginManager
                     paraitem.ItemType = GlobalEnumerations.NGItemTypes.Group;
                     outerobject.Add(paraitem);
 
-                    XmlNodeList children2 = node.SelectNodes("child::*[self::group or self::parameter]");
-                    group.Items = CreateObjectTree(children2, group.UIType.ToLower() == "category" ? group.Name : category, group.UIType.ToLower() == "category" ? group.Title : title, absolutePath + (children2.Count > 0 && group.UIType.ToLower() != "category" ? "\\\\" + group.Title : ""));
+                    XmlNodeList childNodes = node.SelectNodes("child::*[self::group or self::parameter]");
+                    group.Items = CreateObjectTree(childNodes, group.UIType.ToLower() == "category" ? group.Name : category, group.UIType.ToLower() == "category" ? group.Title : title, absolutePath + (childNodes.Count > 0 && group.UIType.ToLower() != "category" ? "\\\\" + group.Title : ""));
                 }
                 else if (element.Name == "parameter")
                 {
@@ -358,13 +358,13 @@ namespace NGPluginManager
                    }
                    else
                    {
-                       foreach (XmlNode node2 in element.SelectSingleNode("child::options"))
+                       foreach (XmlNode optionNode in element.SelectSingleNode("child::options"))
                        {
                            titletextid = 0;
                            ParameterValue option = new ParameterValue();
-                           option.Value = node2.SelectSingleNode("attribute::value").InnerText;
-                           option.Caption = node2.SelectSingleNode("child::caption").InnerText;
-                           option.CaptionTextID = Int32.TryParse(node2.SelectSingleNode("child::caption/attribute::text-id").InnerText, out titletextid) ? titletextid : 0;
+                           option.Value = optionNode.SelectSingleNode("attribute::value").InnerText;
+                           option.Caption = optionNode.SelectSingleNode("child::caption").InnerText;
+                           option.CaptionTextID = Int32.TryParse(optionNode.SelectSingleNode("child::caption/attribute::text-id").InnerText, out titletextid) ? titletextid : 0;
 
                            if (option.Value == parameter.CurrentValue.Value)
                            {
@@ -375,10 +375,10 @@ namespace NGPluginManager
                            }
 
                            // add nested group -
-                           if (node2.SelectSingleNode("child::group") != null)
+                           if (optionNode.SelectSingleNode("child::group") != null)
                            {
                                option.DependentGroup 
-                                   = (ParameterGroup)(CreateObjectTree(node2.SelectNodes("child::group/self::*[self::group or self::parameter]"), category, title, absolutePath + "\\\\" + parameter.Title)[0]).Item;
+                                   = (ParameterGroup)(CreateObjectTree(optionNode.SelectNodes("child::group/self::*[self::group or self::parameter]"), category, title, absolutePath + "\\\\" + parameter.Title)[0]).Item;
                            }
 
                            parameter.ParaValues.Add(option.Value, option);
